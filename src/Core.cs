@@ -296,7 +296,7 @@ namespace System
 			int num = 2048;
 			byte[] array = new byte[num];
 			int num2 = 0;
-			using (FileStream stream = new FileStream(path, FileMode.Open))
+			using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				using (BufferedStream bufferedStream = new BufferedStream(stream))
 				{
@@ -423,7 +423,7 @@ namespace System
 			do
 			{
 				int num2 = value & 0x7F;
-				value >>= 7;
+				value = (int)((uint)value >> 7);
 				if (value != 0)
 				{
 					num2 |= 0x80;
@@ -465,13 +465,16 @@ namespace System
 			int num = 0;
 			int num2 = -1;
 			ZInputStream zInputStream = new ZInputStream(new MemoryStream(Buffer));
-			// Output goes into a fixed 1,048,576-byte buffer, so longer output throws
-			// IndexOutOfRangeException.
+			// Output starts in a 1,048,576-byte buffer, which doubles when it is full.
 			byte[] array = new byte[1048576];
 			int num3 = 0;
 			// Read returns -1 at the end of the stream.
 			while (num2 != (num = zInputStream.Read()))
 			{
+				if (num3 == array.Length)
+				{
+					Array.Resize(ref array, array.Length * 2);
+				}
 				array[num3] = (byte)num;
 				num3++;
 			}
@@ -572,7 +575,7 @@ namespace System
 		public static byte[] GetFileMd5(this string fileName)
 		{
 			byte[] result;
-			using (FileStream inputStream = File.Open(fileName, FileMode.Open))
+			using (FileStream inputStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
 				MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 				result = mD5CryptoServiceProvider.ComputeHash(inputStream);

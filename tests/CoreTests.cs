@@ -75,6 +75,8 @@ namespace Security.Tests
 			Assert.Equal(data, defaultLevel.DeflateDecompress());
 			Assert.Equal(data, fastest.DeflateDecompress());
 			Assert.Equal("hello", System.Text.Encoding.UTF8.GetString("789ccb48cdc9c90700062c0215".HexToByte().DeflateDecompress()));
+			byte[] large = Sample(1048577);
+			Assert.Equal(large, large.DeflateCompress().DeflateDecompress());
 		}
 
 		[Fact]
@@ -147,6 +149,7 @@ namespace Security.Tests
 			Assert.Equal(encoded, 300u.GetVarintBytes());
 			Assert.Equal(encoded, 300.GetVarintBytes());
 			Assert.Equal(new byte[] { 0 }, 0uL.GetVarintBytes());
+			Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0x0F }, (-1).GetVarintBytes());
 			ulong result;
 			Assert.Equal(2, Core.VarintToUInt64(encoded, out result));
 			Assert.Equal(300uL, result);
