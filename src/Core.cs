@@ -15,14 +15,12 @@ namespace System
 	{
 		public static byte[] HMACSHA256(this byte[] data, byte[] key)
 		{
-			HMACSHA256 mACSHA = new HMACSHA256(key);
-			return mACSHA.ComputeHash(data);
+			return new HMACSHA256(key).ComputeHash(data);
 		}
 
 		public static byte[] Sha256(byte[] data)
 		{
-			System.Security.Cryptography.SHA256 sHA = System.Security.Cryptography.SHA256.Create();
-			return sHA.ComputeHash(data);
+			return System.Security.Cryptography.SHA256.Create().ComputeHash(data);
 		}
 
 		public static byte[] MsDeflate(this byte[] compressedData)
@@ -163,9 +161,9 @@ namespace System
 
 		public static byte[] getSHA512(this byte[] data)
 		{
-			SHA512 sHA = SHA512.Create();
-			byte[] result = sHA.ComputeHash(data);
-			sHA.Clear();
+			SHA512 sha512 = SHA512.Create();
+			byte[] result = sha512.ComputeHash(data);
+			sha512.Clear();
 			return result;
 		}
 
@@ -207,11 +205,11 @@ namespace System
 
 		public static byte[] EncryptSM3(this byte[] inputBytes)
 		{
-			SM3Digest sM3Digest = new SM3Digest();
-			sM3Digest.BlockUpdate(inputBytes, 0, inputBytes.Length);
-			byte[] array = new byte[sM3Digest.GetDigestSize()];
-			sM3Digest.DoFinal(array, 0);
-			return array;
+			SM3Digest digest = new SM3Digest();
+			digest.BlockUpdate(inputBytes, 0, inputBytes.Length);
+			byte[] hash = new byte[digest.GetDigestSize()];
+			digest.DoFinal(hash, 0);
+			return hash;
 		}
 
 		public static ulong getData(byte[] data, int index)
@@ -274,20 +272,20 @@ namespace System
 
 		public static byte[] crc32(this byte[] bytes)
 		{
-			CRC32 cRC = new CRC32();
-			cRC.Reset();
-			cRC.Update(bytes);
+			CRC32 crc = new CRC32();
+			crc.Reset();
+			crc.Update(bytes);
 			// The value is formatted as eight hex digits and parsed back, so the bytes come out
 			// most significant first: 0x1234ABCD gives {0x12, 0x34, 0xAB, 0xCD}.
-			return cRC.Value.ToString("x8").HexToByte();
+			return crc.Value.ToString("x8").HexToByte();
 		}
 
 		public static string GetCRC32(this byte[] bytes)
 		{
-			CRC32 cRC = new CRC32();
-			cRC.Reset();
-			cRC.Update(bytes);
-			return cRC.Value.ToString("x8");
+			CRC32 crc = new CRC32();
+			crc.Reset();
+			crc.Update(bytes);
+			return crc.Value.ToString("x8");
 		}
 
 		public static byte[] ReadFile(string path)
@@ -438,14 +436,12 @@ namespace System
 
 		public static byte[] SHA256(this byte[] data)
 		{
-			System.Security.Cryptography.SHA256 sHA = System.Security.Cryptography.SHA256.Create();
-			return sHA.ComputeHash(data);
+			return System.Security.Cryptography.SHA256.Create().ComputeHash(data);
 		}
 
 		public static byte[] HMACSHA1(this byte[] data, byte[] key)
 		{
-			HMACSHA1 mACSHA = new HMACSHA1(key);
-			return mACSHA.ComputeHash(data);
+			return new HMACSHA1(key).ComputeHash(data);
 		}
 
 		public static byte[] ToBytes(this string key)
@@ -577,8 +573,7 @@ namespace System
 			byte[] result;
 			using (FileStream inputStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 			{
-				MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-				result = mD5CryptoServiceProvider.ComputeHash(inputStream);
+				result = new MD5CryptoServiceProvider().ComputeHash(inputStream);
 			}
 			return result;
 		}
@@ -615,14 +610,12 @@ namespace System
 
 		public static byte[] Md5(this string cb)
 		{
-			MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			return mD5CryptoServiceProvider.ComputeHash(Encoding.UTF8.GetBytes(cb));
+			return new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(cb));
 		}
 
 		public static byte[] Md5(this byte[] cb)
 		{
-			MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			return mD5CryptoServiceProvider.ComputeHash(cb);
+			return new MD5CryptoServiceProvider().ComputeHash(cb);
 		}
 
 		public static byte[] GetRndKey(this int len)
