@@ -291,38 +291,38 @@ namespace System
 		public static byte[] ReadFile(string path)
 		{
 			List<byte> list = new List<byte>();
-			int num = 2048;
-			byte[] array = new byte[num];
-			int num2 = 0;
+			int bufferSize = 2048;
+			byte[] buffer = new byte[bufferSize];
+			int count = 0;
 			using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
 			{
 				using (BufferedStream bufferedStream = new BufferedStream(stream))
 				{
-					while ((num2 = bufferedStream.Read(array, 0, num)) > 0)
+					while ((count = bufferedStream.Read(buffer, 0, bufferSize)) > 0)
 					{
-						if (num2 == num)
+						if (count == bufferSize)
 						{
-							for (int i = 0; i < 2048; i++)
+							for (int i = 0; i < bufferSize; i++)
 							{
-								list.Add(array[i]);
+								list.Add(buffer[i]);
 							}
 						}
 						else
 						{
-							for (int j = 0; j < num2; j++)
+							for (int j = 0; j < count; j++)
 							{
-								list.Add(array[j]);
+								list.Add(buffer[j]);
 							}
 						}
 					}
 				}
 			}
-			byte[] array2 = new byte[list.Count];
+			byte[] result = new byte[list.Count];
 			for (int k = 0; k < list.Count; k++)
 			{
-				array2[k] = list[k];
+				result[k] = list[k];
 			}
-			return array2;
+			return result;
 		}
 
 		public static bool IsEmpty(this string value)
@@ -332,40 +332,40 @@ namespace System
 
 		public static int DecodeVByte32(this byte[] data, int offset, ref int apuValue)
 		{
-			int num = 0;
-			int num2 = 0;
+			int count = 0;
+			int group = 0;
 			int shift = 0;
-			int num3 = 0;
+			int value = 0;
 			// The value is stored in 7-bit groups, low group first, and a set high bit means
 			// another byte follows. Example: {0xAC, 0x02} gives 0x2C + (2 << 7) = 300 and returns
 			// 2, the bytes consumed. With no final byte the read runs past the end and throws
 			// IndexOutOfRangeException.
-			byte b = data[offset + num++];
+			byte b = data[offset + count++];
 			while ((b & 0xFF) >= 128)
 			{
-				num2 = (b & 0x7F);
-				num3 += num2 << shift;
+				group = (b & 0x7F);
+				value += group << shift;
 				shift += 7;
-				b = data[offset + num++];
+				b = data[offset + count++];
 			}
-			num2 = b;
-			num3 += num2 << shift;
-			apuValue = num3;
-			return num;
+			group = b;
+			value += group << shift;
+			apuValue = value;
+			return count;
 		}
 
 		public static int VarintToUInt64(byte[] data, out ulong result)
 		{
-			ulong num = 0uL;
+			ulong value = 0uL;
 			// Same encoding, read from index 0; returns the bytes used and throws
 			// OverflowException if every byte has the high bit set.
 			for (int i = 0; i < data.Length; i++)
 			{
-				ulong num2 = data[i];
-				num |= ((num2 & 0x7F) << 7 * i);
-				if ((num2 & 0x80) == 0L)
+				ulong b = data[i];
+				value |= ((b & 0x7F) << 7 * i);
+				if ((b & 0x80) == 0L)
 				{
-					result = num;
+					result = value;
 					return i + 1;
 				}
 			}
@@ -376,62 +376,62 @@ namespace System
 		{
 			// Ten bytes hold the longest 64-bit encoding. Example: 300 encodes as {0xAC, 0x02}; 0
 			// encodes as a single 0x00 because the do-loop runs once.
-			byte[] array = new byte[10];
-			int num = 0;
+			byte[] buffer = new byte[10];
+			int length = 0;
 			do
 			{
-				ulong num2 = value & 0x7F;
+				ulong group = value & 0x7F;
 				value >>= 7;
 				if (value != 0L)
 				{
-					num2 |= 0x80;
+					group |= 0x80;
 				}
-				array[num++] = (byte)num2;
+				buffer[length++] = (byte)group;
 			}
 			while (value != 0L);
-			byte[] array2 = new byte[num];
-			Buffer.BlockCopy(array, 0, array2, 0, num);
-			return array2;
+			byte[] result = new byte[length];
+			Buffer.BlockCopy(buffer, 0, result, 0, length);
+			return result;
 		}
 
 		public static byte[] GetVarintBytes(this uint value)
 		{
-			byte[] array = new byte[10];
-			int num = 0;
+			byte[] buffer = new byte[10];
+			int length = 0;
 			do
 			{
-				ulong num2 = value & 0x7F;
+				ulong group = value & 0x7F;
 				value >>= 7;
 				if (value != 0L)
 				{
-					num2 |= 0x80;
+					group |= 0x80;
 				}
-				array[num++] = (byte)num2;
+				buffer[length++] = (byte)group;
 			}
 			while (value != 0L);
-			byte[] array2 = new byte[num];
-			Buffer.BlockCopy(array, 0, array2, 0, num);
-			return array2;
+			byte[] result = new byte[length];
+			Buffer.BlockCopy(buffer, 0, result, 0, length);
+			return result;
 		}
 
 		public static byte[] GetVarintBytes(this int value)
 		{
-			byte[] array = new byte[10];
-			int num = 0;
+			byte[] buffer = new byte[10];
+			int length = 0;
 			do
 			{
-				int num2 = value & 0x7F;
+				int group = value & 0x7F;
 				value = (int)((uint)value >> 7);
 				if (value != 0)
 				{
-					num2 |= 0x80;
+					group |= 0x80;
 				}
-				array[num++] = (byte)num2;
+				buffer[length++] = (byte)group;
 			}
 			while (value != 0);
-			byte[] array2 = new byte[num];
-			Buffer.BlockCopy(array, 0, array2, 0, num);
-			return array2;
+			byte[] result = new byte[length];
+			Buffer.BlockCopy(buffer, 0, result, 0, length);
+			return result;
 		}
 
 		public static byte[] SHA256(this byte[] data)
@@ -458,26 +458,26 @@ namespace System
 
 		public static byte[] DeflateDecompress(this byte[] Buffer)
 		{
-			int num = 0;
-			int num2 = -1;
+			int value = 0;
+			int endOfStream = -1;
 			ZInputStream zInputStream = new ZInputStream(new MemoryStream(Buffer));
 			// Output starts in a 1,048,576-byte buffer, which doubles when it is full.
-			byte[] array = new byte[1048576];
-			int num3 = 0;
+			byte[] output = new byte[1048576];
+			int length = 0;
 			// Read returns -1 at the end of the stream.
-			while (num2 != (num = zInputStream.Read()))
+			while (endOfStream != (value = zInputStream.Read()))
 			{
-				if (num3 == array.Length)
+				if (length == output.Length)
 				{
-					Array.Resize(ref array, array.Length * 2);
+					Array.Resize(ref output, output.Length * 2);
 				}
-				array[num3] = (byte)num;
-				num3++;
+				output[length] = (byte)value;
+				length++;
 			}
 			zInputStream.Close();
-			byte[] array2 = new byte[num3];
-			Array.Copy(array, array2, num3);
-			return array2;
+			byte[] result = new byte[length];
+			Array.Copy(output, result, length);
+			return result;
 		}
 
 		public static byte[] DeflateCompress(this byte[] bytes, int type = 0)
@@ -507,7 +507,7 @@ namespace System
 		{
 			byte[] buffer = new byte[2000];
 			int count;
-			while ((count = input.Read(buffer, 0, 2000)) > 0)
+			while ((count = input.Read(buffer, 0, buffer.Length)) > 0)
 			{
 				output.Write(buffer, 0, count);
 			}
