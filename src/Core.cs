@@ -48,17 +48,17 @@ namespace System
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int i = 0; i < temp.Length; i++)
 			{
-				string text = temp[i].ToString();
-				string text2 = HttpUtility.UrlEncode(text, Encoding.UTF8);
+				string character = temp[i].ToString();
+				string encoded = HttpUtility.UrlEncode(character, Encoding.UTF8);
 				// Only characters that HttpUtility changes are replaced, and their escapes are
 				// upper-cased: "a/b" becomes "a%2Fb". A space becomes "+".
-				if (text == text2)
+				if (character == encoded)
 				{
-					stringBuilder.Append(text);
+					stringBuilder.Append(character);
 				}
 				else
 				{
-					stringBuilder.Append(text2.ToUpper());
+					stringBuilder.Append(encoded.ToUpper());
 				}
 			}
 			return stringBuilder.ToString();
@@ -93,15 +93,15 @@ namespace System
 
 		public static uint UBFX(uint c, int m, int n)
 		{
-			string text = "";
+			string ones = "";
 			for (int i = 0; i < n; i++)
 			{
-				text += "1";
+				ones += "1";
 			}
 			// The string of n ones becomes a mask of n low bits. Example: UBFX(0xABCD, 4, 8) drops
 			// four bits and keeps eight, giving 0xBC. More than 32 ones makes Convert.ToInt32
 			// throw OverflowException.
-			n = Convert.ToInt32(text, 2);
+			n = Convert.ToInt32(ones, 2);
 			return (uint)((c >> m) & n);
 		}
 
@@ -132,14 +132,14 @@ namespace System
 			GZipStream gZipStream = new GZipStream(new MemoryStream(zippedData), CompressionMode.Decompress);
 			MemoryStream memoryStream = new MemoryStream();
 			byte[] buffer = new byte[1024];
-			int num;
+			int count;
 			while (true)
 			{
-				if ((num = gZipStream.Read(buffer, 0, buffer.Length)) <= 0)
+				if ((count = gZipStream.Read(buffer, 0, buffer.Length)) <= 0)
 				{
 					break;
 				}
-				memoryStream.Write(buffer, 0, num);
+				memoryStream.Write(buffer, 0, count);
 			}
 			gZipStream.Close();
 			return memoryStream.ToArray();
@@ -172,8 +172,8 @@ namespace System
 			// Rotates right by eight bits through BitConverter's little-endian layout, where index
 			// 7 is the top byte. Example: 0x0102030405060708 becomes 0x0801020304050607.
 			byte[] bytes = BitConverter.GetBytes(sum >> 8);
-			byte[] bytes2 = BitConverter.GetBytes(sum);
-			bytes[7] = bytes2[0];
+			byte[] sumBytes = BitConverter.GetBytes(sum);
+			bytes[7] = sumBytes[0];
 			return BitConverter.ToUInt64(bytes, 0);
 		}
 
@@ -181,8 +181,8 @@ namespace System
 		{
 			// Rotates left by eight bits: 0x0102030405060708 becomes 0x0203040506070801.
 			byte[] bytes = BitConverter.GetBytes(sum << 8);
-			byte[] bytes2 = BitConverter.GetBytes(sum);
-			bytes[0] = bytes2[7];
+			byte[] sumBytes = BitConverter.GetBytes(sum);
+			bytes[0] = sumBytes[7];
 			return BitConverter.ToUInt64(bytes, 0);
 		}
 
@@ -222,13 +222,13 @@ namespace System
 
 		public static long UBFX(long c, int m, int n)
 		{
-			string text = "";
+			string ones = "";
 			for (int i = 0; i < n; i++)
 			{
-				text += "1";
+				ones += "1";
 			}
 			// Same mask as the uint overload; it is widened to long before the AND.
-			n = Convert.ToInt32(text, 2);
+			n = Convert.ToInt32(ones, 2);
 			return (c >> m) & n;
 		}
 
@@ -236,12 +236,12 @@ namespace System
 		{
 			// The mask holds width low one bits, so width must be 1 to 32. Example: BFI(0xFF00,
 			// 0x5, 4, 4) clears bits 4 to 7 of rd and writes 5 there, giving 0xFF50.
-			int num = (int)(0xFFFFFFFFu >> 32 - width);
-			rn = (rn & num) << lsb;
+			int mask = (int)(0xFFFFFFFFu >> 32 - width);
+			rn = (rn & mask) << lsb;
 			// The inverted mask is an int and is sign-extended when it meets the long rd, so bits
 			// of rd above 31 are kept.
-			num = ~(num << lsb);
-			rd &= num;
+			mask = ~(mask << lsb);
+			rd &= mask;
 			rd |= rn;
 			return rd;
 		}
@@ -263,9 +263,9 @@ namespace System
 			{
 				// Swapping single bits, then bit pairs, then nibbles reverses each byte's bit
 				// order in place, e.g. 0x12 becomes 0x48.
-				int num = ((data[i] & 0xAA) >> 1) | ((data[i] & 0x55) << 1);
-				int num2 = ((num & 0xCC) >> 2) | ((num & 0x33) << 2);
-				data[i] = (byte)((num2 >> 4) | (num2 << 4));
+				int bitsSwapped = ((data[i] & 0xAA) >> 1) | ((data[i] & 0x55) << 1);
+				int pairsSwapped = ((bitsSwapped & 0xCC) >> 2) | ((bitsSwapped & 0x33) << 2);
+				data[i] = (byte)((pairsSwapped >> 4) | (pairsSwapped << 4));
 			}
 			return data;
 		}
@@ -535,18 +535,18 @@ namespace System
 
 		public static byte[] IP2Byte(this string ipStr)
 		{
-			string[] array = ipStr.Split('.');
-			byte[] array2 = new byte[4]
+			string[] parts = ipStr.Split('.');
+			byte[] result = new byte[4]
 			{
 				0,
 				0,
 				0,
-				(byte)uint.Parse(array[3])
+				(byte)uint.Parse(parts[3])
 			};
-			array2[2] = (byte)uint.Parse(array[2]);
-			array2[1] = (byte)uint.Parse(array[1]);
-			array2[0] = (byte)uint.Parse(array[0]);
-			return array2;
+			result[2] = (byte)uint.Parse(parts[2]);
+			result[1] = (byte)uint.Parse(parts[1]);
+			result[0] = (byte)uint.Parse(parts[0]);
+			return result;
 		}
 
 		public static ulong GetLongTime(this int type)
@@ -719,7 +719,7 @@ namespace System
 			// IndexOutOfRangeException.
 			for (int i = 0; i < 4; i++)
 			{
-				text = text + Convert.ToInt32(input[i]).ToString() + ".";
+				text = text + input[i].ToString() + ".";
 			}
 			return text.TrimEnd('.');
 		}
@@ -732,16 +732,16 @@ namespace System
 			}
 			string[] array = BitConverter.ToString(input).Split('-');
 			string text = "";
-			int num = 0;
+			int bytesOnLine = 0;
 			for (int i = 1; i < array.Length + 1; i++)
 			{
 				text = text + array[i - 1] + ((i == array.Length) ? "" : split);
-				num++;
+				bytesOnLine++;
 				// A line break follows every sixteenth byte except the last byte.
-				if (num == 16)
+				if (bytesOnLine == 16)
 				{
 					text += ((i == array.Length) ? "" : "\r\n");
-					num = 0;
+					bytesOnLine = 0;
 				}
 			}
 			if (text.EndsWith(split + "\r\n"))
